@@ -913,6 +913,8 @@ namespace LANNOTRA
             {
                 EventCenter.Raise(ex.Message, "Exception at Form Load");
             }
+            SaveUILanguage();
+            LoadUILanguage();
             if (gIO.isRemote)
             {
                 // Firmware is shown as four hex digits. For example, 0x0150 shows as "0150".
@@ -1023,15 +1025,16 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// RunMonitor blocks here until runFlag becomes false. The activated guard stops a
-        /// re-entrant Activated event, raised while DoEvents pumps, from starting a second loop.
+        /// RunMonitor blocks here until runFlag becomes false. The frmActivated guard, never cleared,
+        /// stops a second loop: from a re-entrant Activated event raised while DoEvents pumps, or
+        /// from one that follows Closing (which clears activated).
         /// Events are unsubscribed only after the loop exits.
         /// </summary>
         private void frmDIO_Activated(object sender, System.EventArgs e)
         {
             try
             {
-                if (!activated)
+                if (!frmActivated)
                 {
                     frmActivated = true;
                     runFlag = true;
