@@ -24,12 +24,12 @@ namespace iniComment
         {
             file = Path.Combine(Document.path, io.module.ID + ".ini");
             section = io.slotLocate >= 0 ? "[Slot " + io.slotLocate + "]" : "[Address " + io.AA + "]";
-            Size = new Size(228, 27);
+            Size = new Size(300, 27);
             Label lblComment = new Label();
             lblComment.Text = "Comment";
             lblComment.SetBounds(0, 4, 65, 20);
             txtComment.Name = "txtComment";
-            txtComment.SetBounds(65, 2, 163, 24);
+            txtComment.SetBounds(65, 2, 235, 24);
             Controls.Add(lblComment);
             Controls.Add(txtComment);
             List<string> lines = Lines();
