@@ -70,7 +70,15 @@ namespace UIDIO.Tests
 
         public string Tabs()
         {
-            return Do(() => string.Join(",", Find<TabControl>("tabDIO").TabPages.Cast<TabPage>().Select(p => p.Text)));
+            return Do(() => Tabs(form));
+        }
+
+        /// <summary>
+        /// The captions of the window's tabs, joined by commas.
+        /// </summary>
+        public static string Tabs(Form window)
+        {
+            return string.Join(",", ((TabControl)window.Controls.Find("tabDIO", false)[0]).TabPages.Cast<TabPage>().Select(p => p.Text));
         }
 
         /// <summary>

@@ -50,8 +50,7 @@ namespace UIDIO.Tests
             using (UI_DIO form = new UI_DIO(OpenDIO.Program.Connect(new[] { "127.0.0.1:" + module.Port, "01" }, out offline), offline))
             {
                 List<string> fields = All(form).Select(c => c is dipSwCtrl ? "dipSwCtrl" : c.Name).ToList();
-                string tabs = string.Join(",", ((TabControl)form.Controls.Find("tabDIO", false)[0]).TabPages.Cast<TabPage>().Select(p => p.Text));
-                Assert.Equal(expected, tabs + "|" + string.Join(" ", new[] { "cbParity", "nudDelay", "cbDIActive", "dipSwCtrl" }.Where(fields.Contains)));
+                Assert.Equal(expected, Window.Tabs(form) + "|" + string.Join(" ", new[] { "cbParity", "nudDelay", "cbDIActive", "dipSwCtrl" }.Where(fields.Contains)));
             }
         }
 
