@@ -16,6 +16,11 @@ namespace DO
         private CIO io;
         private bool offline;
         private CheckBox[] ckDO;
+        /// <summary>
+        /// Counts the user's writes, so that a poll answered before a click (the click runs while
+        /// the poll's events pump messages) does not undo the boxes the click set.
+        /// </summary>
+        private int writes = 0;
 
         public DOCtrl(CIO io, bool offline)
         {
@@ -32,8 +37,9 @@ namespace DO
         /// </summary>
         public void UpdateDO()
         {
+            int before = writes;
             string answer = offline ? null : io.Send("@" + io.AA, true);
-            if (answer != null && answer.Length >= 9)
+            if (answer != null && answer.Length >= 9 && before == writes)
             {
                 int value = Convert.ToInt32(answer.Substring(1, 4), 16);
                 for (int i = 0; i < ckDO.Length; i++)
@@ -43,6 +49,7 @@ namespace DO
 
         private void ckDO_Click(object sender, EventArgs e)
         {
+            writes++;
             int value = 0;
             for (int i = 0; i < ckDO.Length; i++)
                 value |= ckDO[i].Checked ? 1 << i : 0;
