@@ -46,12 +46,18 @@ namespace UIDIO.Tests
 
         public T Do<T>(Func<T> action)
         {
-            return (T)form.Invoke(action);
+            if (!form.InvokeRequired)
+                return action();
+            // The window's thread can end, once closed, before it runs a queued call.
+            IAsyncResult call = form.BeginInvoke(action);
+            if (!call.AsyncWaitHandle.WaitOne(5000))
+                throw new InvalidOperationException("The window did not run the call");
+            return (T)form.EndInvoke(call);
         }
 
         public void Do(Action action)
         {
-            form.Invoke(action);
+            Do<object>(() => { action(); return null; });
         }
 
         public T Find<T>(string name) where T : Control
