@@ -957,7 +957,8 @@ namespace LANNOTRA
         /// Polls switches, inputs, latches, counters, outputs and watchdog in a loop on the UI
         /// thread until runFlag is cleared. Short sleeps separate successive module requests, and
         /// DoEvents keeps the window responsive. step records the last stage reached, so the
-        /// exception popup names where a poll failed, and the loop continues afterwards.
+        /// exception popup names where a poll failed, and the loop continues afterwards. A failure
+        /// repeated on every pass is shown once, and messages are still pumped after it.
         /// </summary>
         private void RunMonitor()
         {
@@ -1015,11 +1016,15 @@ namespace LANNOTRA
                     }
                     Thread.Sleep(2);//for Slot7017
                     Application.DoEvents();
+                    shownException = null;
 
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, "Exception happened at Step " + step);
+                    if (ex.Message + step != shownException)
+                        MessageBox.Show(ex.Message, "Exception happened at Step " + step);
+                    shownException = ex.Message + step;
+                    Application.DoEvents();
                 }
             }
         }
@@ -1066,7 +1071,7 @@ namespace LANNOTRA
                 runFlag = false;
                 this.Close();
             }
-            if (gIO.isRemote && iniCtrl != null)
+            else if (gIO.isRemote && iniCtrl != null)
             {
                 iniCtrl.ToRemote();
             }
@@ -1430,6 +1435,7 @@ namespace LANNOTRA
         bool frmActivated = false;
         bool activated = false;
         bool runFlag = false;
+        string shownException = null;
 
         bool OfflineFlag = false;
 
