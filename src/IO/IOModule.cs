@@ -5,8 +5,8 @@ namespace IO
     /// </summary>
     public class IOModule
     {
-        public static string assemName = typeof(IOModule).Assembly.GetName().Name;
-        public static string assemVer = typeof(IOModule).Assembly.GetName().Version.ToString();
+        public static string assemName = LANNOTRA.Utility.assemName;
+        public static string assemVer = LANNOTRA.Utility.assemVer;
 
         public string ID = string.Empty;
         /// <summary>
