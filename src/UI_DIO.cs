@@ -34,7 +34,7 @@ namespace LANNOTRA
         /// </summary>
         private CIO gIO;
         private ConfigCtrl ioConfig;
-        private DOCtrl dotrl;
+        private DOCtrl doCtrl;
         private WDTCtrl wdt;
         private DICtrl di;
         private DILatchCtrl diLatch; 
@@ -684,9 +684,9 @@ namespace LANNOTRA
             try
             {
                 hasDO = true;
-                dotrl = new DOCtrl(gIO, OfflineFlag);
-                dotrl.Width = tbDO.Width;
-                this.tbDO.Controls.Add(dotrl);
+                doCtrl = new DOCtrl(gIO, OfflineFlag);
+                doCtrl.Width = tbDO.Width;
+                this.tbDO.Controls.Add(doCtrl);
 
                 if (hasWDT)
                 {
@@ -1006,7 +1006,7 @@ namespace LANNOTRA
                     if (hasDO)
                     {
                         step = 8;
-                        this.dotrl.UpdateDO();
+                        this.doCtrl.UpdateDO();
                     }
                     Thread.Sleep(2);//for Slot7017
                     if (hasWDT)
@@ -1345,7 +1345,7 @@ namespace LANNOTRA
             if(gIO.module.doCh >0)
             {
                 //DOCtrl 
-                this.lstAbout.Items.Add(dotrl.assemName + ".dll Version :" + dotrl.assemVer);
+                this.lstAbout.Items.Add(doCtrl.assemName + ".dll Version :" + doCtrl.assemVer);
                 // wdt exists only when hasWDT was true at the time InitDO ran.
                 if (hasWDT)
                 {
