@@ -972,7 +972,7 @@ namespace LANNOTRA
                     if (hasDipSW)
                     {
                         step = 0;
-                        dipSW.UpdateDipSwich(dipArray, ref hardwareAddress, ref hardwareConfig, ref hardwareFormat, ref hardwareTypeCode, ref checkFlag);
+                        dipSW.UpdateDipSwitch(dipArray, ref hardwareAddress, ref hardwareConfig, ref hardwareFormat, ref hardwareTypeCode, ref checkFlag);
                         step = 1;
                         //Added for ZT-series dipsw info on February 24, 2012
                         if (gIO.module.ID.Substring(0, 1) == "Z" || gIO.module.ID.Substring(0, 2) == "20")

@@ -52,7 +52,7 @@ namespace DipSW
         /// set before this read is cleared, with a grade 6 message when switch 8 is on; a switch
         /// that changed sets it.
         /// </summary>
-        public void UpdateDipSwich(byte[] dip, ref int address, ref bool config, ref int format, ref int typeCode, ref bool checkFlag)
+        public void UpdateDipSwitch(byte[] dip, ref int address, ref bool config, ref int format, ref int typeCode, ref bool checkFlag)
         {
             string answer = offline ? null : io.Send("$" + io.AA + "W", true);
             if (answer == null || answer.Length < 5)
