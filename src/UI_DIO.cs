@@ -766,15 +766,11 @@ namespace LANNOTRA
             string value = string.Empty;
             ArrayList aName = new ArrayList();
             ArrayList aValue = new ArrayList();
-            string cur = string.Empty;
-            Control con;
             TabControl tab;
             try
             {
-                foreach (Control c in this.Controls)
+                foreach (Control con in this.Controls)
                 {
-                    con = c;
-
                     if (!(con is ComboBox) && !(con is TextBox))
                     {
                         if (con is TabControl)
@@ -790,7 +786,7 @@ namespace LANNOTRA
                                 {
                                     if (!(con2 is ComboBox) && !(con2 is TextBox) && !(con2 is ListBox))
                                     {
-                                        name = con2.Name.ToString();
+                                        name = con2.Name;
                                         value = con2.Text;
                                         if (value != "" && value != null)
                                         {
@@ -805,7 +801,7 @@ namespace LANNOTRA
                         {
                             if (!(con is ListBox))
                             {
-                                name = con.Name.ToString();
+                                name = con.Name;
                                 value = con.Text;
                                 if (value != "" && value != null)
                                 {
@@ -831,17 +827,14 @@ namespace LANNOTRA
         {
             ArrayList aName = new ArrayList();
             ArrayList aValue = new ArrayList();
-            string cur = string.Empty;
 
             try
             {
                 if (Document.LoadLanguage(this.ID, Utility.UseLanguage, ref aName, ref aValue))
                 {
-                    Control con;
                     TabControl tab;
-                    foreach (Control c in this.Controls)
+                    foreach (Control con in this.Controls)
                     {
-                        con = c;
                         if (!(con is ComboBox))
                         {
                             if (con is TabControl)
@@ -1059,13 +1052,12 @@ namespace LANNOTRA
         }
 
         /// <summary>
-        /// The 64 passed to UpdateModuleConfig is kept exactly as written. A non-zero return stops
+        /// 64 (0x40) is the DIO type code passed to UpdateModuleConfig. A non-zero return stops
         /// polling and closes the form. Otherwise remote modules also receive the ini comments.
         /// </summary>
         private void btnSetting_Click(object sender, System.EventArgs e)
         {
-            short ret = 0;
-            ret = ioConfig.UpdateModuleConfig((byte)64);
+            short ret = ioConfig.UpdateModuleConfig(64);
             if (ret != 0)
             {
                 runFlag = false;
